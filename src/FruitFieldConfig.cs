@@ -22,11 +22,12 @@ public class FruitFieldConfig : ScriptableObject
     public IAPPackData[] iapPack;
 
     /// <summary>
-    /// Levels start at 1, so level n is at index n - 1. A level of 0 or one beyond the list throws
-    /// instead of returning null.
+    /// Levels start at 1, so level n is at index n - 1. A level beyond the list gives null, so
+    /// callers can tell the last level; a level of 0 throws.
     /// </summary>
     public LevelData GetLevelData(int lv)
     {
+        if (lv > levelList.Length) return null;
         return levelList[lv - 1];
     }
 

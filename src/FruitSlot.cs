@@ -361,7 +361,7 @@ public class FruitSlot : CachedMonoBehaviour
         DataManager.I.AddExp(tmpData.merg_exp);
     }
 
-    public void StartFuseFruitFX(bool useFX)
+    public void StartFuseFruitFX(bool useFX = true)
     {
         FruitData tmpData = ConfigManager.fruitFieldConfig.GetFruitData(slotData.fruit_lv);
         SetFuseFruitSprite(tmpData.fruit_spr);

@@ -175,9 +175,9 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     void DragToBlender()
     {
         SingletonMono<FruitFieldManager>.I.blenderHandle.DragToBlender(dragItem.slotData);
-        SingletonMono<IngameManager>.I.UpdateMoneyPerSecond();
         SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
         dragItem.OnDragToBlender();
+        SingletonMono<IngameManager>.I.UpdateMoneyPerSecond();
         dragItem = null;
         canStartDrag = true;
     }

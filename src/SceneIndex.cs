@@ -1,0 +1,7 @@
+/// <summary>
+/// Build indexes of the scenes: 0 is the boot scene holding GameBoot.
+/// </summary>
+public class SceneIndex
+{
+	public const int MainScene = 1;
+}
