@@ -122,7 +122,7 @@ public class Session
     private static void Press(string[] w)
     {
         string[] target = w[1].Split('#');
-        Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+        Type type = typeof(View).Assembly.GetTypes().Concat(typeof(Component).Assembly.GetTypes())
             .First(t => t.Name == target[0] && typeof(Component).IsAssignableFrom(t));
         Component c = Active<Component>(type)[target.Length > 1 ? int.Parse(target[1]) : 0];
         object[] args = w.Skip(3).Select(a => (object)int.Parse(a)).ToArray();
