@@ -103,7 +103,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null)
         {
             foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToArray())
-                Engine.Call(m, methodName, value == null ? new object[0] : new[] { value });
+                Engine.Call(m, methodName, value == null ? Array.Empty<object>() : new[] { value });
         }
     }
 
@@ -183,7 +183,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return Engine.StartRoutine(this, Engine.Call(this, methodName, new object[0]) as IEnumerator, methodName);
+            return Engine.StartRoutine(this, Engine.Call(this, methodName) as IEnumerator, methodName);
         }
 
         public void StopCoroutine(string methodName)
@@ -304,14 +304,14 @@ namespace UnityEngine
                 {
                     if (m.started || !Runs(m)) continue;
                     m.started = true;
-                    if (Call(m, "Start", new object[0]) is IEnumerator e) StartRoutine(m, e, null);
+                    if (Call(m, "Start") is IEnumerator e) StartRoutine(m, e, null);
                 }
             }
 
             foreach (Behaviour b in live.OfType<Behaviour>().ToArray())
             {
                 if (!Runs(b)) continue;
-                if (b is MonoBehaviour m) { if (m.started) Call(m, "Update", new object[0]); }
+                if (b is MonoBehaviour m) { if (m.started) Call(m, "Update"); }
                 else b.Tick();
             }
 
@@ -349,7 +349,7 @@ namespace UnityEngine
         {
             Component[] added = components.ToArray();
             live.AddRange(added);
-            foreach (MonoBehaviour m in added.OfType<MonoBehaviour>()) Call(m, "Awake", new object[0]);
+            foreach (MonoBehaviour m in added.OfType<MonoBehaviour>()) Call(m, "Awake");
             foreach (Behaviour b in added.OfType<Behaviour>()) if (b.gameObject.activeInHierarchy) b.OnActive();
         }
 
@@ -361,7 +361,7 @@ namespace UnityEngine
                 foreach (Component c in t.gameObject.components)
                 {
                     if (nowActive) (c as Behaviour)?.OnActive();
-                    else foreach (Coroutine r in routines) if (r.owner == c) r.done = true;
+                    else StopRoutines(c);
                 }
             }
         }
@@ -388,8 +388,13 @@ namespace UnityEngine
             {
                 c.destroyed = true;
                 live.Remove(c);
-                foreach (Coroutine r in routines) if (r.owner == c) r.done = true;
+                StopRoutines(c);
             }
+        }
+
+        private static void StopRoutines(Component owner)
+        {
+            foreach (Coroutine r in routines) if (r.owner == owner) r.done = true;
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name)
@@ -423,7 +428,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script's method by name, private ones too; absent methods are skipped.</summary>
-        internal static object Call(MonoBehaviour m, string method, object[] args)
+        internal static object Call(MonoBehaviour m, string method, params object[] args)
         {
             (Type, string, int) key = (m.GetType(), method, args.Length);
             if (!methods.TryGetValue(key, out MethodInfo info))
