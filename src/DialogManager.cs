@@ -111,12 +111,15 @@ public class DialogManager : SingletonMono<DialogManager>
 			}
 			Resources.UnloadUnusedAssets();
 		}
-		// Brings back the dialog underneath. currentDialog keeps the closed one when the stack
-		// ends up empty.
+		// Brings back the dialog underneath, or clears currentDialog when the stack ends up empty.
 		if (dialogStack.Count > 0)
 		{
 			currentDialog = dialogStack[dialogStack.Count - 1];
 			StartCoroutine("ExecuteWalkIn");
+		}
+		else
+		{
+			currentDialog = null;
 		}
 		if (callback != null)
 		{

@@ -109,6 +109,11 @@ public class FruitFieldManager : SingletonMono<FruitFieldManager>
 						hoverItem.OnDragHover();
 					}
 				}
+				else if (hoverItem != null)
+				{
+					hoverItem.OnEndDragHover();
+					hoverItem = null;
+				}
 			}
 			else
 			{

@@ -40,6 +40,7 @@ public class FruitSlot : CachedMonoBehaviour
 
     private bool isVipLocked;
     private bool isShowGift;
+    private bool isOpeningGift;
 
     /// <summary>
     /// Cached from FruitData whenever fruit_lv changes, so DoWorking reads them without a config
@@ -74,6 +75,7 @@ public class FruitSlot : CachedMonoBehaviour
 
         isVipLocked = false;
         isShowGift = false;
+        isOpeningGift = false;
 
 
         // A fruit_lv below zero marks an empty slot; no FruitData is looked up for it.
@@ -418,7 +420,9 @@ public class FruitSlot : CachedMonoBehaviour
 
     void OpenGift()
     {
-        // Stops the auto-open timer so a click does not open the gift twice.
+        // Stops the auto-open timer so a click does not open the gift twice; a gift already opening
+        // is left to finish.
+        if (isOpeningGift) return;
         StopCoroutine("ShowGiftFX");
         DoOpenGift();
     }
@@ -433,6 +437,7 @@ public class FruitSlot : CachedMonoBehaviour
 
     void DoOpenGift()
     {
+        isOpeningGift = true;
         StartCoroutine("OpenGiftFX");
     }
 
@@ -445,6 +450,7 @@ public class FruitSlot : CachedMonoBehaviour
 
         SetFruitAnimation(1);
         isShowGift = false;
+        isOpeningGift = false;
     }
 
     public void StartWorking()

@@ -95,6 +95,7 @@ public class IngameManager : SingletonMono<IngameManager>
 
 
         BTN_BUY_FRUIT.SetFruitPrice(fruitPrice);
+        CheckCanBuyFruit();
     }
 
     public void CheckCanBuyFruit()

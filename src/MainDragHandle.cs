@@ -167,6 +167,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         }
         else
         {
+            dragItem = null;
             canStartDrag = true;
         }        
         moveDrag = false;

@@ -53,10 +53,10 @@ public class JobTests
     [Fact]
     public void TheBlenderEarnsUntilTheFruitIsTakenBack()
     {
-        using Play p = new Play("wait 2", "tap BUY_FRUIT", "drag slot 0 blender");
+        using Play p = new Play("wait 2", "tap BUY_FRUIT", "drag slot 0 blender", "drag slot 0 nothing", "tap nothing");
         Assert.EndsWith("money=19000 cup=0 diamond=0 x2=off slots=1w,-,-,-,-,-", p.State);
         Assert.Contains("LBL_MONEY_PER_SECOND \"5/sec\"", p.Run("screen"));
-        Assert.Contains("IngameManager/LBL_MONEY \"19010\"", p.Run("wait 3.2", "screen"));
+        Assert.Contains("IngameManager/LBL_MONEY \"19010\"", p.Run("wait 2.6", "screen"));
         Assert.Contains("money=19010", p.State);
         Assert.Contains("LBL_MONEY_PER_SECOND \"0/sec\"", p.Run("tap slot 0", "wait 2.5", "screen"));
         Assert.EndsWith("money=19010 cup=0 diamond=0 x2=off slots=1,-,-,-,-,-", p.State);
