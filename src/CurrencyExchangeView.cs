@@ -49,7 +49,7 @@ public class CurrencyExchangeView : View
     void OnChangeCoin()
     {
         int totalCost = EXCHANGE_PRICE * enchange_num;
-        if (totalCost > SingletonMono<DataManager>.I.saveData.money)
+        if (totalCost > DataManager.I.saveData.money)
         {
             BTN_EXCHANGE_GROUP.alpha = 0.4f;
             BTN_EXCHANGE.interactable = false;
@@ -68,7 +68,7 @@ public class CurrencyExchangeView : View
         int totalCost = EXCHANGE_PRICE * enchange_num;
         EXCHANGE_COST.text = StringHelper.ConvertNumberMilion(totalCost);
 
-        if (totalCost > SingletonMono<DataManager>.I.saveData.money)
+        if (totalCost > DataManager.I.saveData.money)
         {
             BTN_EXCHANGE_GROUP.alpha = 0.4f;
             BTN_EXCHANGE.interactable = false;
@@ -94,7 +94,7 @@ public class CurrencyExchangeView : View
     public void OnMax()
     {
         // Integer division gives the most cups affordable, e.g. 25000 coins gives 2.
-        enchange_num = SingletonMono<DataManager>.I.saveData.money / EXCHANGE_PRICE;
+        enchange_num = DataManager.I.saveData.money / EXCHANGE_PRICE;
         if(enchange_num == 0)
         {
             // With under one cup's worth of coins this stays at 1 and the button is disabled.
@@ -113,10 +113,10 @@ public class CurrencyExchangeView : View
     {
         int totalCost = EXCHANGE_PRICE * enchange_num;
         // Checked again here because coins may have changed since the button was enabled.
-        if (totalCost <= SingletonMono<DataManager>.I.saveData.money)
+        if (totalCost <= DataManager.I.saveData.money)
         {
-            SingletonMono<DataManager>.I.AddMoney(-totalCost);
-            SingletonMono<DataManager>.I.AddCup(enchange_num);
+            DataManager.I.AddMoney(-totalCost);
+            DataManager.I.AddCup(enchange_num);
         }
         ViewManager.SwitchView(ViewIndex.MainView);
     }
@@ -131,7 +131,7 @@ public class CurrencyExchangeView : View
         // The top bar shows cups and coins only after the view has left, so it catches any
         // exchange made.
         base.WalkedOut();
-        SingletonMono<IngameManager>.I.TOPBAR.UpdateCup();
-        SingletonMono<IngameManager>.I.UpdateMoney();
+        IngameManager.I.TOPBAR.UpdateCup();
+        IngameManager.I.UpdateMoney();
     }
 }

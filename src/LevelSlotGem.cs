@@ -20,7 +20,7 @@ public class LevelSlotGem : CachedMonoBehaviour {
     {
         checkLv = lv;
         LBL_LEVEL.text = "Lv." + lv;
-        if (checkLv <= SingletonMono<DataManager>.I.saveData.level)
+        if (checkLv <= DataManager.I.saveData.level)
         {
             OBJ_ACTIVE_BG.SetActive(false);
             OBJ_TEXT_GOT.SetActive(true);
@@ -37,7 +37,7 @@ public class LevelSlotGem : CachedMonoBehaviour {
     /// </summary>
     public void RefeshPoint()
     {
-        if (checkLv <= SingletonMono<DataManager>.I.saveData.level)
+        if (checkLv <= DataManager.I.saveData.level)
         {
             OBJ_ACTIVE_BG.SetActive(false);
             OBJ_TEXT_GOT.SetActive(true);

@@ -20,7 +20,7 @@ public class LevelUpView : View
 
   public override void Setup(ViewParams viewParams)
   {
-     int level = SingletonMono<DataManager>.I.saveData.level;
+     int level = DataManager.I.saveData.level;
      LevelData levelData = ConfigManager.fruitFieldConfig.GetLevelData(level);
      LBL_LEVEL.text = level.ToString();
      // Only three reward slots and animations exist, so extra rewards in the config are never
@@ -85,7 +85,7 @@ public class LevelUpView : View
              {
                pointNum = 0;
 
-               if(checkGemLv >= SingletonMono<DataManager>.I.saveData.level)
+               if(checkGemLv >= DataManager.I.saveData.level)
                {
                   break;
                }
@@ -94,7 +94,7 @@ public class LevelUpView : View
      }
 
      // Example: at level 6 with the group ending at level 10, the bar fills to 0.6.
-     float percent = SingletonMono<DataManager>.I.saveData.level/(float)checkGemLv;
+     float percent = DataManager.I.saveData.level/(float)checkGemLv;
      LEVEL_FILL.fillAmount = percent;
 
      LEVEL_POINT[0].CalPosition(checkGemLv);
@@ -108,7 +108,7 @@ public class LevelUpView : View
     LEVEL_POINT[2].RefeshPoint();
 
      // Same ratio as when the row was built, against the milestone already cached.
-     float percent = SingletonMono<DataManager>.I.saveData.level/(float)checkGemLv;
+     float percent = DataManager.I.saveData.level/(float)checkGemLv;
      LEVEL_FILL.fillAmount = percent;
   }
 

@@ -53,7 +53,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         {
             Vector2 point = mainCam.ScreenToWorldPoint(Input.mousePosition);
             dragIcon.transform_.position = point.ToVector3();
-            SingletonMono<FruitFieldManager>.I.OnMoveDrag(dragItem,point);
+            FruitFieldManager.I.OnMoveDrag(dragItem,point);
         }
     }
 
@@ -75,9 +75,9 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             {  
                 moveDrag = true;
                 dragItem.OnSelectDragFruit();
-                SingletonMono<FruitFieldManager>.I.blenderHandle.OpenBlender();
+                FruitFieldManager.I.blenderHandle.OpenBlender();
 
-                dragIcon = SingletonMono<EffectManager>.I.SpawmFruitIcon();
+                dragIcon = EffectManager.I.SpawmFruitIcon();
                 dragIcon.fruitSpr.sprite = dragItem.FRUIT_BASE_SPR.sprite;
                 dragIcon.stampSpr.sprite = dragItem.FRUIT_BASE_STAMP_SPR.sprite;
             }
@@ -94,7 +94,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         if (moveDrag)
         {
             bool openBlender = false;
-            SingletonMono<FruitFieldManager>.I.EndMoveDrag();
+            FruitFieldManager.I.EndMoveDrag();
             Vector2 point = mainCam.ScreenToWorldPoint(Input.mousePosition);
             RaycastHit2D result = Physics2D.Raycast(point, Vector2.zero, 0, fruitMask);
 
@@ -162,7 +162,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
             // The blender was opened on drag start; it stays open only after a drop into it.
             if (!openBlender)
             {
-                SingletonMono<FruitFieldManager>.I.blenderHandle.CloseBlender();
+                FruitFieldManager.I.blenderHandle.CloseBlender();
             }
         }
         else
@@ -175,10 +175,10 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
 
     void DragToBlender()
     {
-        SingletonMono<FruitFieldManager>.I.blenderHandle.DragToBlender(dragItem.slotData);
-        SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+        FruitFieldManager.I.blenderHandle.DragToBlender(dragItem.slotData);
+        EffectManager.I.DespawmFX(dragIcon.transform_);
         dragItem.OnDragToBlender();
-        SingletonMono<IngameManager>.I.UpdateMoneyPerSecond();
+        IngameManager.I.UpdateMoneyPerSecond();
         dragItem = null;
         canStartDrag = true;
     }
@@ -187,8 +187,8 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         dragItem.OnDragToTrash();
         dragItem = null;
-        SingletonMono<IngameManager>.I.UpdateMoney();
-        SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+        IngameManager.I.UpdateMoney();
+        EffectManager.I.DespawmFX(dragIcon.transform_);
         canStartDrag = true;
     }
 
@@ -199,7 +199,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         dragItem = null;
         dragIcon.transform_.DOMove(replaceItem.fruit_trans.position, 0.15f).OnComplete(() =>
         {
-            SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+            EffectManager.I.DespawmFX(dragIcon.transform_);
             replaceItem.OnEndDragFruit();
             canStartDrag = true;
         });
@@ -213,21 +213,21 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         switchItem.DoSwitch(dragItem.slotData.fruit_lv);
         dragItem.DoSwitch(dragIndex);
         //target animtion
-        FruitIcon targetIcon = SingletonMono<EffectManager>.I.SpawmFruitIcon();
+        FruitIcon targetIcon = EffectManager.I.SpawmFruitIcon();
         targetIcon.fruitSpr.sprite = switchItem.FRUIT_BASE_SPR.sprite;
         targetIcon.stampSpr.sprite = switchItem.FRUIT_BASE_STAMP_SPR.sprite;
         targetIcon.transform_.position = dragIcon.transform_.position;
         targetIcon.transform_.DOPunchScale(new Vector3(1.2f, 1.2f, 1.2f), 0.1f, 2);
         targetIcon.transform_.DOMove(switchItem.fruit_trans.position, 0.15f).OnComplete(() =>
         {
-            SingletonMono<EffectManager>.I.DespawmFX(targetIcon.transform_);
+            EffectManager.I.DespawmFX(targetIcon.transform_);
             switchItem.OnEndDragFruit();
         });
         //drag animtion
         dragIcon.transform_.DOPunchScale(new Vector3(1.2f, 1.2f, 1.2f), 0.1f, 2);
         dragIcon.transform_.DOMove(dragItem.fruit_trans.position, 0.15f).OnComplete(() =>
          {
-             SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+             EffectManager.I.DespawmFX(dragIcon.transform_);
              dragItem.OnEndDragFruit();
              dragItem = null;
              canStartDrag = true;
@@ -237,7 +237,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     void FuseFruit(FruitSlot fuseItem)
     {
         // canStartDrag is restored at once; the merge effect runs on without blocking input.
-        SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+        EffectManager.I.DespawmFX(dragIcon.transform_);
         fuseItem.FuseFruit();
         dragItem.SetSlotEmpty();
         dragItem = null;        
@@ -248,7 +248,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     IEnumerator DoMergFX(FruitSlot fuseItem)
     {
         // A first-time merge level opens the unlock view and skips the effect here.
-        if(SingletonMono<DataManager>.I.CheckUnlockFruit(fuseItem.slotData.fruit_lv))
+        if(DataManager.I.CheckUnlockFruit(fuseItem.slotData.fruit_lv))
         {
             UnlockViewParams viewParams = new UnlockViewParams(fuseItem);
             ViewManager.SwitchView(ViewIndex.UnlockView, viewParams);
@@ -270,7 +270,7 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         dragIcon.transform_.DOMove(dragItem.fruit_trans.position, 0.15f).OnComplete(() =>
         {
-            SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+            EffectManager.I.DespawmFX(dragIcon.transform_);
             dragItem.OnEndDragFruit();
             dragItem = null;
             canStartDrag = true;
@@ -338,14 +338,14 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         canHandleEvent = false;
         if (moveDrag)
         {
-            SingletonMono<FruitFieldManager>.I.EndMoveDrag();
-            SingletonMono<FruitFieldManager>.I.blenderHandle.CloseBlender();
+            FruitFieldManager.I.EndMoveDrag();
+            FruitFieldManager.I.blenderHandle.CloseBlender();
             moveDrag = false;
         }
         // Checks activeSelf so an icon already returned to the pool is not despawned again.
         if (dragIcon != null && dragIcon.gameObject.activeSelf)
         {
-            SingletonMono<EffectManager>.I.DespawmFX(dragIcon.transform_);
+            EffectManager.I.DespawmFX(dragIcon.transform_);
         }
 
         if (dragItem != null)

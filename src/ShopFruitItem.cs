@@ -60,7 +60,7 @@ public class ShopFruitItem : MonoBehaviour {
     /// </summary>
     private void CheckLock()
     {
-        isLock = SingletonMono<DataManager>.I.IsUnlockFruit(fruit_lv);
+        isLock = DataManager.I.IsUnlockFruit(fruit_lv);
         if (isLock)
         {
             IMG_FRUIT_ICON.color = Color.black;
@@ -88,7 +88,7 @@ public class ShopFruitItem : MonoBehaviour {
             return;
         }
         // The price depends on the player level, so reload after a level-up.
-        priceData = ConfigManager.configFruitPrice.GetFruitByLv(fruit_lv, SingletonMono<DataManager>.I.saveData.level);
+        priceData = ConfigManager.configFruitPrice.GetFruitByLv(fruit_lv, DataManager.I.saveData.level);
         // With no price in either currency the fruit shows as locked even though it is unlocked.
         if (priceData.gold_price == 0 && priceData.diamond_price == 0)
         {
@@ -104,7 +104,7 @@ public class ShopFruitItem : MonoBehaviour {
             BTN_DIAMOND_BUY.SetActive(true);
             BTN_GOLD_BUY.gameObject.SetActive(false);
             OBJ_SALE.SetActive(false);
-            if (priceData.diamond_price <= SingletonMono<DataManager>.I.saveData.diamond)
+            if (priceData.diamond_price <= DataManager.I.saveData.diamond)
             {
                 BTN_DIAMOND_BUY.GetComponent<CanvasGroup>().alpha = 1;
                 BTN_DIAMOND_BUY.GetComponent<Button>().interactable = true;
@@ -117,22 +117,22 @@ public class ShopFruitItem : MonoBehaviour {
         }
         else if (priceData.gold_price > 0)
         {
-            if (SingletonMono<IngameManager>.I.saleOff > 0)
+            if (IngameManager.I.saleOff > 0)
             {
                 OBJ_SALE.SetActive(true);
-                LBL_SALE.text = SingletonMono<IngameManager>.I.saleOff + "%";
+                LBL_SALE.text = IngameManager.I.saleOff + "%";
             }
             else
             {
                 OBJ_SALE.SetActive(false);
             }
             // The sale is a percentage cut rounded down: 1000 at 15% gives 850.
-            int totalCost = (int)((float)priceData.gold_price * (1 - SingletonMono<IngameManager>.I.saleOff / 100f));
+            int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
             LBL_GOLD_PRICE.text = totalCost.ToString();
             BTN_LOCK_BUY.SetActive(false);
             BTN_DIAMOND_BUY.SetActive(false);
             BTN_GOLD_BUY.gameObject.SetActive(true);
-            if (totalCost <= SingletonMono<DataManager>.I.saveData.money)
+            if (totalCost <= DataManager.I.saveData.money)
             {
                 BTN_GOLD_GROUP.alpha = 1;
                 BTN_GOLD_BUY.interactable = true;
@@ -162,17 +162,17 @@ public class ShopFruitItem : MonoBehaviour {
         }
         if (priceData.gold_price > 0 && priceData.diamond_price == 0)
         {
-            if (SingletonMono<IngameManager>.I.saleOff > 0)
+            if (IngameManager.I.saleOff > 0)
             {
                 OBJ_SALE.SetActive(true);
-                LBL_SALE.text = SingletonMono<IngameManager>.I.saleOff + "%";
+                LBL_SALE.text = IngameManager.I.saleOff + "%";
             }
             else
             {
                 OBJ_SALE.SetActive(false);
             }
-            int totalCost = (int)((float)priceData.gold_price * (1 - SingletonMono<IngameManager>.I.saleOff / 100f));
-            if (totalCost <= SingletonMono<DataManager>.I.saveData.money)
+            int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
+            if (totalCost <= DataManager.I.saveData.money)
             {
                 BTN_GOLD_GROUP.alpha = 1;
                 BTN_GOLD_BUY.interactable = true;
@@ -188,36 +188,36 @@ public class ShopFruitItem : MonoBehaviour {
     public void OnGoldBuy()
     {
         // Same cost as shown, and checked again in case coins changed after display.
-        int totalCost = (int)((float)priceData.gold_price * (1 - SingletonMono<IngameManager>.I.saleOff / 100f));
-        if (totalCost <= SingletonMono<DataManager>.I.saveData.money)
+        int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
+        if (totalCost <= DataManager.I.saveData.money)
         {
             // Coins are taken only after the fruit is placed; a full field takes nothing and shows
             // the no-slot message.
-            if (SingletonMono<FruitFieldManager>.I.BuyNewFruit(fruit_lv))
+            if (FruitFieldManager.I.BuyNewFruit(fruit_lv))
             {
-                SingletonMono<DataManager>.I.AddMoney(-totalCost);
-                SingletonMono<IngameManager>.I.UpdateMoney();
+                DataManager.I.AddMoney(-totalCost);
+                IngameManager.I.UpdateMoney();
             }
             else
             {
-                SingletonMono<GlobalUI>.I.ShowNoSlot();
+                GlobalUI.I.ShowNoSlot();
             }
         }
     }
 
     public void OnDiamondBuy()
     {
-        if (priceData.diamond_price <= SingletonMono<DataManager>.I.saveData.diamond)
+        if (priceData.diamond_price <= DataManager.I.saveData.diamond)
         {
             // Diamonds likewise are spent only when a slot takes the fruit.
-            if (SingletonMono<FruitFieldManager>.I.BuyNewFruit(fruit_lv))
+            if (FruitFieldManager.I.BuyNewFruit(fruit_lv))
             {
-                SingletonMono<DataManager>.I.AddDiamond(-priceData.diamond_price);
-                SingletonMono<IngameManager>.I.TOPBAR.UpdateDiamond();
+                DataManager.I.AddDiamond(-priceData.diamond_price);
+                IngameManager.I.TOPBAR.UpdateDiamond();
             }
             else
             {
-                SingletonMono<GlobalUI>.I.ShowNoSlot();
+                GlobalUI.I.ShowNoSlot();
             }
         }
     }

@@ -38,12 +38,12 @@ public class ShopOtherItem : CachedMonoBehaviour
         LBL_ITEM_DES.text = itemData.item_descript;
         IMG_ITEM_ICON.sprite = itemSpr;
 
-        itemStatus = SingletonMono<DataManager>.I.CheckItemStatus(itemData);
+        itemStatus = DataManager.I.CheckItemStatus(itemData);
 
         // Only a buyable item checks cups; price labels are set only on the button that shows.
         if (itemStatus == ITEM_STATUS.CAN_BUY)
         {
-            if (SingletonMono<DataManager>.I.saveData.cup >= itemData.item_price)
+            if (DataManager.I.saveData.cup >= itemData.item_price)
             {
                 LBL_BUY_ON_PRICE.text = itemData.item_price.ToString();
                 BTN_BUY_ON.SetActive(true);
@@ -81,11 +81,11 @@ public class ShopOtherItem : CachedMonoBehaviour
     /// </summary>
     public void Reload()
     {
-        itemStatus = SingletonMono<DataManager>.I.CheckItemStatus(itemData);
+        itemStatus = DataManager.I.CheckItemStatus(itemData);
 
         if (itemStatus == ITEM_STATUS.CAN_BUY)
         {
-            if (SingletonMono<DataManager>.I.saveData.cup >= itemData.item_price)
+            if (DataManager.I.saveData.cup >= itemData.item_price)
             {
                 LBL_BUY_ON_PRICE.text = itemData.item_price.ToString();
                 BTN_BUY_ON.SetActive(true);
@@ -121,9 +121,9 @@ public class ShopOtherItem : CachedMonoBehaviour
     public void OnBuy()
     {
         // Affordability is checked again since cups may have dropped since display.
-        if (itemData.item_price <= SingletonMono<DataManager>.I.saveData.cup)
+        if (itemData.item_price <= DataManager.I.saveData.cup)
         {
-            SingletonMono<DataManager>.I.BuyNewItem(itemData);
+            DataManager.I.BuyNewItem(itemData);
             BTN_BUY_ON.SetActive(false);
             BTN_BUY_OFF.SetActive(false);
             BTN_OWNED.SetActive(true);
@@ -133,7 +133,7 @@ public class ShopOtherItem : CachedMonoBehaviour
             if (itemData.item_type == ITEM_TYPE.SHOP_UPGRADE)
             {
                 // Shop upgrades change earnings, so the earning bonus is recalculated.
-                SingletonMono<IngameManager>.I.UpdateInCreaseEarning();
+                IngameManager.I.UpdateInCreaseEarning();
             }
         }
     }

@@ -28,18 +28,18 @@ public class TopBarHandle : CachedMonoBehaviour
 	public void UpdateDiamond()
 	{
 		// DOText tweens the label over 0.5 seconds, scrambling only digits while it runs.
-		LBL_DIAMOND.DOText(SingletonMono<DataManager>.I.saveData.diamond.ToString(), 0.5f, false, ScrambleMode.Numerals);
+		LBL_DIAMOND.DOText(DataManager.I.saveData.diamond.ToString(), 0.5f, false, ScrambleMode.Numerals);
 	}
 
 	public void UpdateCup()
 	{
-		LBL_CUP.DOText(SingletonMono<DataManager>.I.saveData.cup.ToString(), 0.5f, false, ScrambleMode.Numerals);
+		LBL_CUP.DOText(DataManager.I.saveData.cup.ToString(), 0.5f, false, ScrambleMode.Numerals);
 	}
 
 	public void ShowLevel()
 	{
-		int level = SingletonMono<DataManager>.I.saveData.level;
-		int exp = SingletonMono<DataManager>.I.saveData.exp;
+		int level = DataManager.I.saveData.level;
+		int exp = DataManager.I.saveData.exp;
 		int exp_to_level = ConfigManager.fruitFieldConfig.GetLevelData(level).exp;
 		LBL_LEVEL.text = level.ToString();
 		// The cast to float keeps this from being integer division, which would leave the bar at 0
@@ -54,8 +54,8 @@ public class TopBarHandle : CachedMonoBehaviour
 	/// </summary>
 	public void UpdateLevel()
 	{
-		int level = SingletonMono<DataManager>.I.saveData.level;
-		int exp = SingletonMono<DataManager>.I.saveData.exp;
+		int level = DataManager.I.saveData.level;
+		int exp = DataManager.I.saveData.exp;
 		int exp_to_level = ConfigManager.fruitFieldConfig.GetLevelData(level).exp;
 
 		// Reaching the threshold does nothing at the last level, because GetLevelData returns null
@@ -69,7 +69,7 @@ public class TopBarHandle : CachedMonoBehaviour
 				// threshold of 100 starts the next level at 30.
 				exp -= exp_to_level;
 				level = level + 1;
-				SingletonMono<DataManager>.I.LevelUp(exp);
+				DataManager.I.LevelUp(exp);
 				exp_to_level = next_data.exp;
 				// Clears the bar instantly so the tween below fills up from empty instead of
 				// dropping back from full.
@@ -80,24 +80,24 @@ public class TopBarHandle : CachedMonoBehaviour
 				{
 					if (next_data.reward[i].reward_type == REWARD_TYPE.GEM)
 					{
-						SingletonMono<DataManager>.I.AddDiamond(next_data.reward[i].number);
+						DataManager.I.AddDiamond(next_data.reward[i].number);
 					}
 					else if (next_data.reward[i].reward_type == REWARD_TYPE.COIN)
 					{
-						SingletonMono<DataManager>.I.AddMoney(next_data.reward[i].number);
+						DataManager.I.AddMoney(next_data.reward[i].number);
 					}
 					else if (next_data.reward[i].reward_type == REWARD_TYPE.CUP)
 					{
-						SingletonMono<DataManager>.I.AddCup(next_data.reward[i].number);
+						DataManager.I.AddCup(next_data.reward[i].number);
 					}
 				}
 
-				SingletonMono<IngameManager>.I.OnLevelUp(next_data);
-				SingletonMono<FruitFieldManager>.I.OnLevelUp(next_data);
+				IngameManager.I.OnLevelUp(next_data);
+				FruitFieldManager.I.OnLevelUp(next_data);
 
 				// Over any other view the level-up screen waits in the queue so it does not hide
 				// what the player is looking at.
-				if (SingletonMono<ViewManager>.I.currentViewIndex == ViewIndex.MainView)
+				if (ViewManager.I.currentViewIndex == ViewIndex.MainView)
 				{
 					ViewManager.SwitchView(ViewIndex.LevelUpView);
 				}
@@ -115,7 +115,7 @@ public class TopBarHandle : CachedMonoBehaviour
 
 	public void OnAddDiamond()
 	{
-		if (SingletonMono<ViewManager>.I.currentViewIndex != ViewIndex.IAPView)
+		if (ViewManager.I.currentViewIndex != ViewIndex.IAPView)
 		{
 			ViewManager.SwitchView(ViewIndex.IAPView);
 		}
@@ -123,7 +123,7 @@ public class TopBarHandle : CachedMonoBehaviour
 
 	public void OnAddCup()
 	{
-		if (SingletonMono<ViewManager>.I.currentViewIndex != ViewIndex.CurrencyExchangeView)
+		if (ViewManager.I.currentViewIndex != ViewIndex.CurrencyExchangeView)
 		{
 			ViewManager.SwitchView(ViewIndex.CurrencyExchangeView);
 		}

@@ -12,14 +12,14 @@ public class UITopBar : MonoBehaviour
     [SerializeField] Text LBL_GEM;
     public void RefreshData()
     {
-        LBL_GEM.text = SingletonMono<DataManager>.I.saveData.diamond.ToString();
-        LBL_CUP.text = SingletonMono<DataManager>.I.saveData.cup.ToString();
-        LBL_COIN.text = StringHelper.ConvertNumberMilion(SingletonMono<DataManager>.I.saveData.money);
+        LBL_GEM.text = DataManager.I.saveData.diamond.ToString();
+        LBL_CUP.text = DataManager.I.saveData.cup.ToString();
+        LBL_COIN.text = StringHelper.ConvertNumberMilion(DataManager.I.saveData.money);
     }
 
     public void UpdateCoin()
     {
-        string toValue = StringHelper.ConvertNumberMilion(SingletonMono<DataManager>.I.saveData.money);
+        string toValue = StringHelper.ConvertNumberMilion(DataManager.I.saveData.money);
         // Tweens the coin label to the new value over 0.35 seconds, scrambling digits as it goes.
         LBL_COIN.DOText(toValue,0.35f,false,ScrambleMode.Numerals,null);                
     }
@@ -28,14 +28,14 @@ public class UITopBar : MonoBehaviour
     public void OnAddGem()
     {
         // Guards against reopening the view that is already current.
-        if (SingletonMono<ViewManager>.I.currentViewIndex != ViewIndex.IAPView)
+        if (ViewManager.I.currentViewIndex != ViewIndex.IAPView)
         {
             ViewManager.SwitchView(ViewIndex.IAPView);
         }
     }
     public void OnAddCup()
     {
-        if (SingletonMono<ViewManager>.I.currentViewIndex != ViewIndex.CurrencyExchangeView)
+        if (ViewManager.I.currentViewIndex != ViewIndex.CurrencyExchangeView)
         {
             ViewManager.SwitchView(ViewIndex.CurrencyExchangeView);
         }

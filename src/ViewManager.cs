@@ -136,7 +136,7 @@ public class ViewManager : SingletonMono<ViewManager>
 
 	public static void RefreshView(RefreshViewParams refreshParams = null)
 	{
-		SingletonMono<ViewManager>.I._RefreshView(refreshParams);
+		I._RefreshView(refreshParams);
 	}
 
 	void _RefreshView(RefreshViewParams refreshParams)
