@@ -19,7 +19,7 @@ public class BaseDialog : CachedMonoBehaviour
 			c.worldCamera = Camera.main;
 			// Scales the world-space canvas to fit the screen. Example: a 0.5 ratio gives a
 			// 667-wide canvas, under 730, so it becomes 750 by 1500.
-			float ratio = (float)Screen.width / (float)Screen.height;
+			float ratio = (float)Screen.width / Screen.height;
 			float widthCal = 1334f * ratio;
 			if(widthCal < 730)
 			{

@@ -82,7 +82,7 @@ public class DataManager : SingletonMono<DataManager>
                 FruitData f = ConfigManager.fruitFieldConfig.GetFruitData(saveData.slotList[i].fruit_lv);
                 // Integer division of a float rate. Example: earning 10 every 3 seconds adds 3,
                 // not 3.33, per slot.
-                final += ((int)(f.earning / f.earning_time));
+                final += (int)(f.earning / f.earning_time);
             }
         }
 
@@ -96,7 +96,7 @@ public class DataManager : SingletonMono<DataManager>
     public int GetOflineMoney()
     {
         int limit_offline_money = ConfigManager.fruitFieldConfig.GetLevelData(saveData.level).max_offline_money;
-        TimeSpan ts = System.DateTime.Now - saveData.lastLogout;
+        TimeSpan ts = DateTime.Now - saveData.lastLogout;
         double offline_time = ts.TotalSeconds;
 
         int real_money = 0;

@@ -43,7 +43,7 @@ public class DialogManager : SingletonMono<DialogManager>
 	private void _Show(DialogIndex dialogID, DialogParams @params)
 	{
 		// The pooled prefab name has to match the DialogIndex enum name.
-		UnityEngine.Transform t = dialogPool.Spawn(dialogID.ToString());
+		Transform t = dialogPool.Spawn(dialogID.ToString());
 		BaseDialog dialog = t.GetComponent<BaseDialog>();
 		if (dialog == null)
 		{

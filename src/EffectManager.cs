@@ -12,7 +12,7 @@ public class EffectManager : SingletonMono<EffectManager>
     void Start()
     {
         // Looked up in Start, so no Spawm call can run before this object has started.
-        effectPool = PathologicalGames.PoolManager.Pools["EffectPool"];
+        effectPool = PoolManager.Pools["EffectPool"];
     }
 
     public void SpawmCup(int money, Sprite fruitIcon)

@@ -44,7 +44,7 @@ public class FruitFieldManager : SingletonMono<FruitFieldManager>
 		for (int i = 0; i < seatNum; i++)
 		{
 			SlotData d = DataManager.I.saveData.slotList[i];
-			GameObject go = Instantiate(SEAT_PREFAB) as GameObject;
+			GameObject go = Instantiate(SEAT_PREFAB);
 			// Saved positionIndex picks the layout child, so slot order and layout position can
 			// differ.
 			go.transform.position =seatGroup.transform.GetChild(d.positionIndex).position;
@@ -182,7 +182,7 @@ public class FruitFieldManager : SingletonMono<FruitFieldManager>
 			{
 				int dataIndex = lastSeatNum + i;
 				SlotData d = DataManager.I.saveData.slotList[dataIndex];
-				GameObject go = Instantiate(SEAT_PREFAB) as GameObject;
+				GameObject go = Instantiate(SEAT_PREFAB);
 				FruitSlot slot = go.GetComponent<FruitSlot>();
 				slot.slotIndex = dataIndex;
 				slot.SettupData(d);

@@ -216,7 +216,7 @@ public class IngameManager : SingletonMono<IngameManager>
         Camera cam = Camera.main;
         // Compares the screen with a 13.34 by 7.5 reference. For 16:9 (ratio 1.78), tmpW is 23.7,
         // so the background scales to 23.7/7.5, about 3.16.
-        float screenRatio = (float)Screen.width / (float)Screen.height;
+        float screenRatio = (float)Screen.width / Screen.height;
 
         float w = 13.34f;
         float h = 7.5f;

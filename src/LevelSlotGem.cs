@@ -56,7 +56,7 @@ public class LevelSlotGem : CachedMonoBehaviour {
     public void CalPosition(int endLv)
     {
         // endLv must be non-zero, or the position is not a number.
-        float percent = (float)checkLv / (float)endLv;
+        float percent = (float)checkLv / endLv;
 
         RectTransform thisRect = this.GetComponent<RectTransform>();
         Vector2 anpos = thisRect.anchoredPosition;

@@ -127,7 +127,7 @@ public class ShopFruitItem : MonoBehaviour {
                 OBJ_SALE.SetActive(false);
             }
             // The sale is a percentage cut rounded down: 1000 at 15% gives 850.
-            int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
+            int totalCost = (int)(priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
             LBL_GOLD_PRICE.text = totalCost.ToString();
             BTN_LOCK_BUY.SetActive(false);
             BTN_DIAMOND_BUY.SetActive(false);
@@ -171,7 +171,7 @@ public class ShopFruitItem : MonoBehaviour {
             {
                 OBJ_SALE.SetActive(false);
             }
-            int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
+            int totalCost = (int)(priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
             if (totalCost <= DataManager.I.saveData.money)
             {
                 BTN_GOLD_GROUP.alpha = 1;
@@ -188,7 +188,7 @@ public class ShopFruitItem : MonoBehaviour {
     public void OnGoldBuy()
     {
         // Same cost as shown, and checked again in case coins changed after display.
-        int totalCost = (int)((float)priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
+        int totalCost = (int)(priceData.gold_price * (1 - IngameManager.I.saleOff / 100f));
         if (totalCost <= DataManager.I.saveData.money)
         {
             // Coins are taken only after the fruit is placed; a full field takes nothing and shows

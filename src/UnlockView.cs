@@ -17,7 +17,7 @@ public class UnlockView : View
     {
         // viewParams must be an UnlockViewParams; any other type gives a null and the next line
         // throws.
-        UnlockViewParams unlockViewParam = (viewParams as UnlockViewParams);
+        UnlockViewParams unlockViewParam = viewParams as UnlockViewParams;
         unlockSlot = unlockViewParam.unlockSlot;
         // Reads fruit levels one below and one above the slot's level, so both must exist in the
         // config.

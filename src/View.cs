@@ -14,7 +14,7 @@ public class View : MonoBehaviour
 		if (c.renderMode == RenderMode.WorldSpace)
 		{
 			c.worldCamera = Camera.main;
-			float ratio = (float)Screen.width / (float)Screen.height;
+			float ratio = (float)Screen.width / Screen.height;
 			float widthCal = 1334f * ratio;
 			if (widthCal < 730)
 			{
