@@ -11,7 +11,7 @@ public class DialogManager : SingletonMono<DialogManager>
 
 	public static BaseDialog CurrentDialog()
 	{
-		return DialogManager.I.currentDialog;
+		return I.currentDialog;
 	}
 
 	/// <summary>
@@ -32,15 +32,15 @@ public class DialogManager : SingletonMono<DialogManager>
 
 	public static void Show(DialogIndex dialogID)
 	{
-		DialogManager.Show(dialogID, null);
+		Show(dialogID, null);
 	}
 
-	public static void Show(DialogIndex dialogID, DialogParams @params)
+	public static void Show(DialogIndex dialogID, DialogParams dialogParams)
 	{
-		DialogManager.I._Show(dialogID, @params);
+		I._Show(dialogID, dialogParams);
 	}
 
-	private void _Show(DialogIndex dialogID, DialogParams @params)
+	private void _Show(DialogIndex dialogID, DialogParams dialogParams)
 	{
 		// The pooled prefab name has to match the DialogIndex enum name.
 		Transform t = dialogPool.Spawn(dialogID.ToString());
@@ -54,7 +54,7 @@ public class DialogManager : SingletonMono<DialogManager>
 		dialog.transform_.SetParent(gameObject.transform);
 		dialog.transform_.localPosition = Vector3.zero;
 		dialog.dialogID = dialogID;
-		dialog.Setup(@params);
+		dialog.Setup(dialogParams);
 		dialogStack.Add(dialog);
 		currentDialog = dialog;
 		StartCoroutine("ExecuteWalkIn");
@@ -62,17 +62,17 @@ public class DialogManager : SingletonMono<DialogManager>
 
 	public static void Hide()
 	{
-		DialogManager.HideAndRun(DialogManager.I.currentDialog, null);
+		HideAndRun(I.currentDialog, null);
 	}
 
 	public static void Hide(BaseDialog dialog)
 	{
-		DialogManager.HideAndRun(dialog, null);
+		HideAndRun(dialog, null);
 	}
 
 	public static void HideAndRun(BaseDialog dialog, System.Action callback)
 	{
-		DialogManager.I._Hide(dialog, callback);
+		I._Hide(dialog, callback);
 	}
 
 	/// <summary>
