@@ -12,11 +12,11 @@ public class FruitBlender : CachedMonoBehaviour
 		transform_.position = new Vector3(-0.15f, 4.5f, 0f);
 	}
 
-	///
+	/// <summary>
 	/// Sent when an incoming collider makes contact with this object's
 	/// collider (2D physics only).
-	///
-	/// Information about the incoming collision.
+	/// </summary>
+	/// <param name="col">Information about the incoming collision.</param>
 	void OnCollisionEnter2D(Collision2D col)
 	{
 		// Touching the collider named "DOWN" pushes the fruit up with force 250 along a random
