@@ -25,16 +25,16 @@ public class LevelUpView : View
      LBL_LEVEL.text = level.ToString();
      // Only three reward slots and animations exist, so extra rewards in the config are never
      // shown.
-     int rewardIndex = levelData.reward.Length > 3 ? 3 : levelData.reward.Length;
-     for(int i=0; i<rewardIndex;i++)
+     int rewardCount = levelData.reward.Length > 3 ? 3 : levelData.reward.Length;
+     for(int i=0; i<rewardCount;i++)
      {
          rewardList[i].SetupData(levelData.reward[i],REWARD_PACK.GetSprite(levelData.reward[i].icon));
      }
-     if(rewardIndex == 3)
+     if(rewardCount == 3)
      {
         animHash = Animator.StringToHash("level_up_3items");
      }
-     else if(rewardIndex == 2)
+     else if(rewardCount == 2)
      {
         animHash = Animator.StringToHash("level_up_2items");
      }

@@ -209,9 +209,9 @@ public class MainDragHandle : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
     {
         // Keeps the target level before DoSwitch overwrites it, so each slot receives the other's
         // level.
-        int dragIndex = switchItem.slotData.fruit_lv;
+        int targetFruitLv = switchItem.slotData.fruit_lv;
         switchItem.DoSwitch(dragItem.slotData.fruit_lv);
-        dragItem.DoSwitch(dragIndex);
+        dragItem.DoSwitch(targetFruitLv);
         //target animtion
         FruitIcon targetIcon = EffectManager.I.SpawmFruitIcon();
         targetIcon.fruitSpr.sprite = switchItem.FRUIT_BASE_SPR.sprite;
