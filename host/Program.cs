@@ -164,7 +164,7 @@ public class Session
         }
         string slots = string.Join(",", s.slotList.Select(d => (d.fruit_lv < 0 ? "-" : d.fruit_lv.ToString()) + (d.isWorking ? "w" : "") + (d.needVip ? "v" : "")));
         Console.WriteLine("state view=" + (views != null ? views.currentViewIndex.ToString() : "-")
-            + " dialog=" + (dialog != null && dialog.gameObject.activeSelf ? dialog.dialogID : DialogIndex.None)
+            + " dialog=" + (dialog != null ? dialog.dialogID : DialogIndex.None)
             + " level=" + s.level + " exp=" + s.exp + " money=" + s.money + " cup=" + s.cup + " diamond=" + s.diamond
             + " x2=" + (field != null && field.isActiveX2 ? "on" : "off") + " slots=" + slots);
     }
